@@ -68,6 +68,7 @@ namespace UnityEngine
         {
             string scene = pendingScene;
             pendingScene = null;
+            if (!Scenes.ContainsKey(scene)) { Debug.Log("Scene '" + scene + "' couldn't be loaded: the host has no such scene"); return; }
             foreach (var go in objects.ToArray()) Object.Destroy(go);
             objects.Clear();
             routines.Clear();
