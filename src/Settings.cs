@@ -65,7 +65,6 @@ public class Settings : MonoBehaviour {
 	}
 	public void ExitToMenu()
 	{
-		// This loads the Controller scene, not MainMenu.
-		SceneManager.LoadScene("Controller");
+		SceneManager.LoadScene("MainMenu");
 	}
 }

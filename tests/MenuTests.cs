@@ -68,5 +68,7 @@ public class MenuTests : SceneTest
 
         Load("Settings");
         Assert.Equal("1.4 deg", TextOf("DeadzoneValue"));
+        Run("tap Exit");
+        Assert.Equal("MainMenu", Scene);
     }
 }
