@@ -21,6 +21,7 @@ public static partial class Scenes
         Engine.Scenes["MainMenu"] = MainMenuScene;
         Engine.Scenes["Tutorial"] = TutorialScene;
         Engine.Scenes["Settings"] = SettingsScene;
+        Engine.Scenes["Controller"] = ControllerScene;
     }
 
     static GameObject Make(string name, Transform parent, float x = 0, float y = 0, float width = 100, float height = 40)

@@ -755,7 +755,7 @@ public class InputManager : MonoBehaviour {
         frControl = new UDPIntercon.FrameControl();
         frGauges = new UDPIntercon.FrameGauges();
 
-        IP = "255.255.255.255";
+        IP = PlayerPrefs.GetString("IRS_ip", "255.255.255.255");
         send_port = 8051;
         recv_port = 8052;
 

@@ -13,6 +13,11 @@ public class MenuTests : SceneTest
         Load("MainMenu");
         Run("tap Settings");
         Assert.Equal("Settings", Scene);
+
+        PlayerPrefs.SetInt("TutorialPassed", 1);
+        Load("MainMenu");
+        Run("tap Start");
+        Assert.Equal("Controller", Scene);
     }
 
     [Fact]

@@ -10,7 +10,11 @@ namespace UnityEngine
 {
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        /// <summary>A line from another thread (the app's UDP receiver) waits for the frame to end.</summary>
+        public static void Log(object message)
+        {
+            lock (Engine.frame) Console.WriteLine(message);
+        }
     }
 
     public static class Handheld

@@ -25,19 +25,29 @@ namespace UnityEngine
         internal static readonly List<Routine> routines = new List<Routine>();
         static readonly List<Tuple<MonoBehaviour, string, double>> invokes = new List<Tuple<MonoBehaviour, string, double>>();
         internal static string activeScene, pendingScene;
+        /// <summary>Held while a frame runs; Debug.Log takes it too, so other threads log between frames.</summary>
+        internal static readonly object frame = new object();
         static double time, fixedTime;
 
         /// <summary>Unloads whatever is loaded and loads the scene now, with the clock at zero.</summary>
         public static void Start(string scene)
         {
-            time = fixedTime = Time.time = 0;
-            Running = true;
-            pendingScene = scene;
-            Load();
+            lock (frame)
+            {
+                time = fixedTime = Time.time = 0;
+                Running = true;
+                pendingScene = scene;
+                Load();
+            }
         }
 
         /// <summary>One frame of deltaTime seconds of game time.</summary>
         public static void Step(float deltaTime)
+        {
+            lock (frame) Frame(deltaTime);
+        }
+
+        static void Frame(float deltaTime)
         {
             if (!Running) return;
             time += deltaTime;
@@ -59,6 +69,7 @@ namespace UnityEngine
             }
             Resume(r => !(r.enumerator.Current is WaitForFixedUpdate) && r.until <= time);
             if (pendingScene != null) Load();
+            if (!Running) Unload();
         }
 
         /// <summary>The first active object of the loaded scene with this name, or null.</summary>
@@ -69,14 +80,20 @@ namespace UnityEngine
             string scene = pendingScene;
             pendingScene = null;
             if (!Scenes.ContainsKey(scene)) { Debug.Log("Scene '" + scene + "' couldn't be loaded: the host has no such scene"); return; }
+            Unload();
+            activeScene = scene;
+            Scenes[scene]();
+            Awaken();
+        }
+
+        /// <summary>Destroys the loaded scene's objects: their behaviours get OnDestroy.</summary>
+        static void Unload()
+        {
             foreach (var go in objects.ToArray()) Object.Destroy(go);
             objects.Clear();
             routines.Clear();
             invokes.Clear();
             EventSystem.current = new EventSystem();
-            activeScene = scene;
-            Scenes[scene]();
-            Awaken();
         }
 
         static List<MonoBehaviour> Live() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components)
