@@ -67,7 +67,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
         public static float fixedDeltaTime = 0.02f;
     }
 

@@ -51,7 +51,6 @@ namespace UnityEngine
         {
             if (!Running) return;
             time += deltaTime;
-            Time.deltaTime = deltaTime;
             Awaken();
             while (fixedTime + Time.fixedDeltaTime <= time + 1e-9)
             {

@@ -15,17 +15,18 @@ namespace UnityEngine
 
         public static implicit operator bool(Object obj) => obj != null && !obj.destroyed;
 
+        /// <summary>Clones the component's object, with its children, and returns the clone's component.</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
-            if (original is GameObject go) return (T)(Object)go.Clone(null);
             var component = (Component)(Object)original;
             var clone = component.gameObject.Clone(null);
             return (T)(Object)clone.components[component.gameObject.components.IndexOf(component)];
         }
 
+        /// <summary>Destroys a GameObject and its children at once: their behaviours get OnDestroy.</summary>
         public static void Destroy(Object obj)
         {
-            var go = obj as GameObject ?? (obj as Component)?.gameObject;
+            var go = obj as GameObject;
             if (go == null || go.destroyed) return;
             go.destroyed = true;
             foreach (Transform child in go.transform.children.ToArray()) Destroy(child.gameObject);
@@ -50,7 +51,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public bool activeSelf { get; private set; } = true;
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
@@ -95,7 +95,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag => gameObject.tag;
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
@@ -128,7 +127,6 @@ namespace UnityEngine
             }
         }
 
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         internal override Component CloneFor(GameObject owner)

@@ -140,6 +140,7 @@ namespace UnityEngine.UI
         protected virtual void DestroyBlocker(GameObject blocker) => Destroy(blocker);
         protected virtual DropdownItem CreateItem(DropdownItem itemTemplate) => Instantiate(itemTemplate);
         protected virtual void DestroyDropdownList(GameObject dropdownList) => Destroy(dropdownList);
-        protected virtual void DestroyItem(DropdownItem item) => Destroy(item);
+        /// <summary>Items go with the list.</summary>
+        protected virtual void DestroyItem(DropdownItem item) { }
     }
 }
