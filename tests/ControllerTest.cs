@@ -36,13 +36,19 @@ public abstract class ControllerTest : SceneTest, IDisposable
         return count;
     }
 
+    /// <summary>How many control frames are sent in the next seconds; frame ends as the last of them.</summary>
+    protected int FramesIn(float seconds, out UDPIntercon.FrameControl frame)
+    {
+        frame = new UDPIntercon.FrameControl();
+        Drain(ref frame, false);
+        Step(seconds);
+        return Drain(ref frame);
+    }
+
     /// <summary>The last control frame sent in the next 0.5 s, the hello frames' period.</summary>
     protected UDPIntercon.FrameControl NextFrame()
     {
-        var frame = new UDPIntercon.FrameControl();
-        Drain(ref frame, false);
-        Step(0.5f);
-        Drain(ref frame);
+        FramesIn(0.5f, out UDPIntercon.FrameControl frame);
         return frame;
     }
 

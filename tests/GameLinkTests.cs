@@ -25,18 +25,10 @@ public class GameLinkTests : ControllerTest
         Assert.Equal(angle, Engine.Find("SpeedArrow").transform.rotation.eulerAngles.z);
     }
 
-    int FramesIn(float seconds)
-    {
-        var frame = new UDPIntercon.FrameControl();
-        Drain(ref frame, false);
-        Step(seconds);
-        return Drain(ref frame);
-    }
-
     [Fact]
     public void GaugesDriveTheLabelsAndTheLinkSendsEveryFixedStepUntilOffline()
     {
-        Assert.InRange(FramesIn(1), 1, 2);
+        Assert.InRange(FramesIn(1, out _), 1, 2);
 
         SendGauges(new UDPIntercon.FrameGauges { speed = 0.75f, thrust1 = 0.5f, thrust2 = 1.5f, tireFL = 0.25f, brakeRR = 0.9f });
         AwaitSpeedArrow(-(180 * 0.75f - 90));
@@ -45,10 +37,10 @@ public class GameLinkTests : ControllerTest
         Assert.Equal("25.0", TextOf("TireFLLabel"));
         Assert.Equal("90.0", TextOf("BrakeRRLabel"));
         Assert.Equal(0.25f, Engine.Find("TireFL").GetComponent<Image>().color.a);
-        Assert.InRange(FramesIn(1), 49, 51);
+        Assert.InRange(FramesIn(1, out _), 49, 51);
 
         SendGauges(new UDPIntercon.FrameGauges { speed = -50 });
         AwaitSpeedArrow(90);
-        Assert.InRange(FramesIn(1), 1, 2);
+        Assert.InRange(FramesIn(1, out _), 1, 2);
     }
 }

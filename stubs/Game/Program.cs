@@ -15,7 +15,7 @@ static class Game
     static void Main()
     {
         var gauges = new UDPIntercon.FrameGauges();
-        FieldInfo[] gaugeFields = typeof(UDPIntercon.FrameGauges).GetFields();
+        FieldInfo[] gaugeFields = typeof(UDPIntercon.FrameGauges).GetFields(), controlFields = typeof(UDPIntercon.FrameControl).GetFields();
         new Thread(() =>
         {
             string line;
@@ -42,7 +42,7 @@ static class Game
             if (bytes.Length < 44) continue;
             UDPIntercon.DeserializeControlFrame(ref bytes, ref control, 0);
             // The fields that are not zero or false, as name=value.
-            string text = string.Join(" ", typeof(UDPIntercon.FrameControl).GetFields()
+            string text = string.Join(" ", controlFields
                 .Select(f => (f.Name, Value: f.GetValue(control)))
                 .Where(f => !(f.Value is float v && v == 0) && !(f.Value is bool b && !b))
                 .Select(f => f.Name + "=" + (f.Value is float v ? v.ToString("0.###", CultureInfo.InvariantCulture) : "on")));
