@@ -13,6 +13,7 @@ public class AuxFunction : MonoBehaviour {
 	// Animation stuff
 	private bool isAnimating;
 	private string[] oldText;
+	private IEnumerator blink;
 
 	public float alphaHidden = 0.1f;
 	public float alphaStart = 1.0f;
@@ -56,13 +57,14 @@ public class AuxFunction : MonoBehaviour {
 		// Labels become fully visible before the first wait, so the blink opens in the shown
 		// state.
 		SetAlpha(alphaStart);
-		StartCoroutine(Animate());
+		blink = Animate();
+		StartCoroutine(blink);
 	}
 
 	private void StopAnimation()
 	{
 		isAnimating = false;
-		StopCoroutine(Animate());
+		StopCoroutine(blink);
 		SetAlpha(alphaStart);
 		for(int i = 0; i < oldText.Length; i++)
 		{

@@ -7,6 +7,7 @@ public class Caution : MonoBehaviour {
 	public Image image;
 	public Text label;
 	private bool isAnimating;
+	private IEnumerator blink;
 
 	public bool enableOnStart = false;
 	// Option a for alpha, fast vs. slow animate
@@ -29,7 +30,10 @@ public class Caution : MonoBehaviour {
 	{
 		isAnimating = true;
 		SetAlpha(alphaStart);
-		StartCoroutine(Animate());
+		// A loop still waiting from before a hide is stopped, so only the new one blinks.
+		if(blink != null) {StopCoroutine(blink);}
+		blink = Animate();
+		StartCoroutine(blink);
 	}
 
 	private void StopAnimation()

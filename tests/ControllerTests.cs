@@ -75,6 +75,10 @@ public class ControllerTests : ControllerTest
         Assert.True(NextFrame().cam1);
         Run("up F-5", "up RF");
         Assert.Equal("BST", TextOf("F-1Label"));
+        // RF let go and held again soon: one blink, which hides the labels 0.5 s after the press.
+        Run("down RF", "up RF", "wait 0.2", "down RF", "wait 0.8");
+        Assert.Equal(0.1f, Engine.Find("F-1Label").GetComponent<Text>().color.a);
+        Run("up RF");
 
         Run("down LF", "down F-5");
         Assert.Equal(1f, NextFrame().disarmCPU);
@@ -145,6 +149,9 @@ public class ControllerTests : ControllerTest
         Assert.Equal(0.1f, Alpha("MasterCaution"));
         Step(1);
         Assert.Equal(0.1f, Alpha("MasterCaution"));
+        // Shown again before the hidden loop's wait ends: only the new loop blinks.
+        Run("tap Menu", "tap Aux", "wait 0.2", "tap Menu", "wait 0.8");
+        Assert.Equal(0.1f, Alpha("EngineCaution"));
 
         Run("tap Color");
         Color label = Engine.Find("E1Label").GetComponent<Text>().color, image = Engine.Find("F-1").GetComponent<Image>().color;
