@@ -16,14 +16,17 @@ return Instantiate (itemTemplate);
     public override void OnSubmit(UnityEngine.EventSystems.BaseEventData eventData)
     {
         Debug.Log("OnSubmit");
+        base.OnSubmit(eventData);
     }
     public override void OnCancel(UnityEngine.EventSystems.BaseEventData eventData)
     {
         Debug.Log("OnCancel");
+        base.OnCancel(eventData);
     }
     public override void OnDeselect(UnityEngine.EventSystems.BaseEventData eventData)
     {
         Debug.Log("OnDeselect");
+        base.OnDeselect(eventData);
     }
     public override void OnPointerDown(PointerEventData eventData)
     {

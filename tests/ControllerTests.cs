@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -120,6 +121,12 @@ public class ControllerTests : ControllerTest
         Assert.Equal(9, PlayerPrefs.GetInt("PRI-2", -1));
         Assert.Equal(3, PlayerPrefs.GetInt("ALT-2", -1));
         Assert.Equal("CPU\nTOG", TextOf("F-2Label"));
+        // A remote's submit key opens a dropdown's list and its cancel key closes it.
+        var dropdown = Engine.Find("PriDropdown").GetComponent<MyDropdown>();
+        ((ISubmitHandler)dropdown).OnSubmit(new BaseEventData(EventSystem.current));
+        Assert.NotNull(Engine.Find("Item 9"));
+        ((ICancelHandler)dropdown).OnCancel(new BaseEventData(EventSystem.current));
+        Assert.Null(Engine.Find("Item 9"));
         Run("tap Save");
         Assert.Null(Engine.Find("RemapPanel"));
         Assert.NotNull(Engine.Find("F-1"));
