@@ -272,12 +272,17 @@ public class InputManager : MonoBehaviour {
         if (buttonHnd != null) buttonHnd.ReadNames();
     }
 
+    // Each press of LF and RF together starts a watcher with a new number; an older one stops
+    // watching, so a hold that is let go and taken up again counts once.
+    int configWatcher;
     IEnumerator WatchConfigMode()
     {
         int count = 0;
+        int id = ++configWatcher;
         while (lf_press == true && rf_press == true)
         {
             yield return new WaitForSeconds(0.5f);
+            if (id != configWatcher) yield break;
             count++;
 
             if (count > 10)

@@ -108,6 +108,10 @@ public class ControllerTests : ControllerTest
         Assert.False(InputManager.isDragging);
         Assert.Equal(new Vector3(1008, 560, 0), Engine.Find("F-1").transform.position);
         Assert.Equal(new Vector3(1152, 304, 0), Engine.Find("RightPad").transform.position);
+
+        // One finger lifted and put back within 0.5 s: the hold enters layout mode, and only that.
+        Run("down LF", "down RF", "wait 0.2", "up RF", "wait 0.1", "down RF", "wait 6", "up LF", "up RF");
+        Assert.True(InputManager.isDragging);
     }
 
     [Fact]
