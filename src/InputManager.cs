@@ -970,7 +970,7 @@ public class InputManager : MonoBehaviour {
                 tout_r--;
                 if (tout_r < 0)
                 {
-                    while (rightPadIsDragging == false && frControl.uber == false)
+                    while (rightPadIsDragging == false && frControl.uber == false && frControl.fire == false)
                     {
                         rightPadCurValue = Mathf.Lerp(rightPadCurValue, rightPadDefaultValue, 0.004f / (0.004f + Mathf.Abs(rightPadCurValue - rightPadDefaultValue)));
                         yield return new WaitForFixedUpdate();
