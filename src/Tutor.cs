@@ -14,6 +14,8 @@ public class Tutor : MonoBehaviour {
 	bool pr1 = false, pr2 = false;
 	
 	int stage8 = 0;
+	// Each watcher started takes a new number; an older one stops watching, so one hold turns one page.
+	int watcher = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -70,7 +72,7 @@ public class Tutor : MonoBehaviour {
 	public void press1long(bool state)
 	{
 		pr1 = state;
-		// A new coroutine starts each time both flags become true, so several may run at once.
+		// A new coroutine starts each time both flags become true; it ends the one before.
 		if(pr1 && pr2)
 			StartCoroutine(WatchLongPresse());
 	}
@@ -84,11 +86,13 @@ public class Tutor : MonoBehaviour {
 	IEnumerator WatchLongPresse()
 	{
 		int count = 0;
+		int id = ++watcher;
 		// This polls every 0.5 s. The page advances only when the 11th check still finds both
 		// pressed, about 5.5 s later; releasing either one ends the loop.
 		while(pr1 && pr2)
 		{
 			yield return new WaitForSeconds(0.5f);
+			if(id != watcher) yield break;
 			count += 1;
 			if( count > 10)
 			{
@@ -115,9 +119,11 @@ public class Tutor : MonoBehaviour {
 	IEnumerator WatchLongPresse2()
 	{
 		int count = 0;
+		int id = ++watcher;
 		while(stage8 > 0)
 		{
 			yield return new WaitForSeconds(0.5f);
+			if(id != watcher) yield break;
 			count += 1;
 			if( count > 10)
 			{
