@@ -621,8 +621,6 @@ public class InputManager : MonoBehaviour {
     {
         if (recalculatePixelDragMult)
         {
-            float height_pixels = Screen.height;
-            float height_points = height_pixels * baseDPI / screenDPI;
             float ppp = 72.0f / screenDPI;
             leftTouchPadPixelDragMult = ppp * leftTouchPadPixelDragMult320H;
             rightTouchPadPixelDragMult = ppp * rightTouchPadPixelDragMult320H;
@@ -784,7 +782,7 @@ public class InputManager : MonoBehaviour {
         try
         {
             UDPIntercon.SerializeControlFrame(ref frControl, ref ms);
-            int returnData = client.Send(ms.ToArray(), (int)ms.Length, remoteEndPoint);
+            client.Send(ms.ToArray(), (int)ms.Length, remoteEndPoint);
         }
         catch (Exception er)
         {
