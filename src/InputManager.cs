@@ -1115,7 +1115,7 @@ public class InputManager : MonoBehaviour {
                 maxIndex = i;
             }
         }
-        return ((float)maxIndex + 40.0f) * (-0.017453f);
+        return (maxIndex + 40.0f) * (-0.017453f);
     }
 
     float ProgressiveFilter2(float accData)
@@ -1139,7 +1139,7 @@ public class InputManager : MonoBehaviour {
                 maxIndex = i;
             }
         }
-        return -(float)maxIndex * 0.01f;
+        return -maxIndex * 0.01f;
     }
 
     float ProgressiveFilter3(float accData)
